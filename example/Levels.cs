@@ -101,9 +101,8 @@ public static class Levels {
 		Image messagePanel = Add<Image>("MessagePanel");
 		talker = Label("Talker", string.Empty, talkerPanel.transform);
 		message = Label("Message", string.Empty, messagePanel.transform);
-		MessageUI ui = Add<MessageUI>("MessageUI").Set("talkerPanel", talkerPanel).Set("messagePanel", messagePanel);
-		ui.next = Clip("next");
-		return ui.Set("talkerText", talker).Set("messageText", message);
+		return Add<MessageUI>("MessageUI").Set("talkerPanel", talkerPanel).Set("messagePanel", messagePanel)
+			.Set("talkerText", talker).Set("messageText", message).Set("next", Clip("next"));
 	}
 
 	public static GameObject Player() {
