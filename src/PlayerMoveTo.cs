@@ -9,8 +9,8 @@ public class PlayerMoveTo : MonoBehaviour {
 	private Vector3 targetPos;
 
 	/// <summary>
-	/// Turns player input off and then rotates the player every frame for as long as this object
-	/// exists. Input is never turned back on here.
+	/// Turns player input off and then turns the player toward the target every frame for as long
+	/// as this object exists. Input is never turned back on here.
 	/// </summary>
 	IEnumerator Start() {
 		if (target != null) {
@@ -22,9 +22,10 @@ public class PlayerMoveTo : MonoBehaviour {
 		controller.EnableInput(false);
 
 		while (true) {
-			Vector2 direction = player.transform.position - targetPos;
-			// 57.29578 is degrees per radian.
-			float angle = Mathf.Atan2(direction.y, direction.x) * 57.295780f;
+			Vector3 direction = targetPos - player.transform.position;
+			// 57.29578 is degrees per radian. The yaw toward the target on the ground, less the yaw
+			// the player already has, so the player faces the target and stays that way.
+			float angle = Mathf.Atan2(direction.x, direction.z) * 57.295780f - player.transform.eulerAngles.y;
 			player.transform.Rotate(Vector3.up, angle);
 			yield return new WaitForEndOfFrame();
 		}

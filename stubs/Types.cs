@@ -21,10 +21,6 @@ namespace UnityEngine {
 		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 	}
-	public struct Vector2 {
-		public float x, y;
-		public static implicit operator Vector2(Vector3 v) => new Vector2 { x = v.x, y = v.y };
-	}
 	public struct Color {
 		public float r, g, b, a;
 

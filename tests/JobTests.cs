@@ -290,16 +290,16 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void PlayerMoveToTurnsInputOffAndTurnsThePlayerEveryFrame() {
+	public void PlayerMoveToTurnsInputOffAndTurnsThePlayerToFaceTheTarget() {
 		Transform player = Body("Player");
 		player.position = Vector3.zero;
 		player.gameObject.AddComponent<ThirdPersonController>();
-		Add<PlayerMoveTo>("Turn").Set("targetPos", new Vector3(1f, 1f, 0f));
+		Add<PlayerMoveTo>("Turn").Set("targetPos", new Vector3(1f, 3f, 1f));
 		Input.SetAxis("Horizontal", 1f);
 		At(0.25f);
 		Assert.Equal(Vector3.zero, player.position);
-		// Atan2(-1, -1) is -135 degrees: twice in the first frame (Start and its end), then once a frame.
-		Assert.Equal(-135f * 5, player.eulerAngles.y, 0.01f);
+		// The target lies at 45 degrees from forward (+z) on the ground; the player stays turned that way.
+		Assert.Equal(45f, player.eulerAngles.y, 0.01f);
 	}
 
 	[Fact]
