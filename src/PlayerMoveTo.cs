@@ -23,9 +23,9 @@ public class PlayerMoveTo : MonoBehaviour {
 
 		while (true) {
 			Vector3 direction = targetPos - player.transform.position;
-			// 57.29578 is degrees per radian. The yaw toward the target on the ground, less the yaw
-			// the player already has, so the player faces the target and stays that way.
-			float angle = Mathf.Atan2(direction.x, direction.z) * 57.295780f - player.transform.eulerAngles.y;
+			// The yaw toward the target on the ground, less the yaw the player already has, so the
+			// player faces the target and stays that way.
+			float angle = Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg - player.transform.eulerAngles.y;
 			player.transform.Rotate(Vector3.up, angle);
 			yield return new WaitForEndOfFrame();
 		}

@@ -42,6 +42,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public const float Rad2Deg = 180f / MathF.PI;
 		public static int Min(int a, int b) => Math.Min(a, b);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static float Sin(float f) => MathF.Sin(f);
