@@ -134,7 +134,7 @@ public class MessageUI : SingletonMonoBehaviour<MessageUI> {
 		}
 		SoundManager soundManager = SingletonMonoBehaviour<SoundManager>.Instance;
 		if (soundManager != null) {
-			SingletonMonoBehaviour<SoundManager>.Instance.Play(next);
+			soundManager.Play(next);
 		}
 	}
 	IEnumerator DisappearPanel() {
